@@ -75,7 +75,7 @@ public class Browser
             .Select(m => (m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value))).Concat(fields).ToList();
         values.Add((button, "x"));
         HttpContent content;
-        var fileInputs = Regex.Matches(page, "<input[^>]*type=\"file\"[^>]*name=\"([^\"]+)\"").Select(m => m.Groups[1].Value).ToList();
+        var fileInputs = Regex.Matches(page, "<input name=\"([^\"]+)\"[^>]*type=\"file\"").Select(m => m.Groups[1].Value).ToList();
         if (fileInputs.Count == 0)
             content = new FormUrlEncodedContent(values.Select(v => new KeyValuePair<string, string>(v.Item1, v.Item2)));
         else
