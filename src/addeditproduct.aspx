@@ -18,7 +18,7 @@
         <tr><td>Big icon</td><td><asp:Image ID="imgIconBig" runat="server" Visible="false" />
             <asp:CheckBox ID="chkDelIconBig" runat="server" Text="Delete" /><br />
             <input type="file" id="fileIconBig" runat="server" />
-            <asp:CheckBox ID="chkAutoThumbnail" runat="server" Text="Make the small icon from it" Checked="true" /></td></tr>
+            <asp:CheckBox ID="chkAutoThumbnail" runat="server" Text="Make the small icon from it" /></td></tr>
         <tr><td>Small icon</td><td><asp:Image ID="imgIconSmall" runat="server" Visible="false" />
             <asp:CheckBox ID="chkDelIconSmall" runat="server" Text="Delete" /><br />
             <input type="file" id="fileIconSmall" runat="server" /></td></tr>
