@@ -67,7 +67,7 @@ namespace sunlight
 
         protected void btnSubmit_Click(object sender, EventArgs e)
         {
-            if (!IsValid)
+            if (!IsValid || RefuseScripts(fileIcon.PostedFile))
                 return;
 
             Category category = null;
@@ -97,7 +97,7 @@ namespace sunlight
                 }
             }
 
-            if (chkDelIcon.Checked && update_mode)
+            if (chkDelIcon.Checked && update_mode && fileIcon.PostedFile.ContentLength == 0)
             {
                 try
                 {

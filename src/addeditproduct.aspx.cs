@@ -73,7 +73,7 @@ namespace sunlight
 
         protected void btnSubmit_Click(object sender, EventArgs e)
         {
-            if (!IsValid)
+            if (!IsValid || RefuseScripts(fileSpecs1.PostedFile, fileSpecs2.PostedFile, fileIconBig.PostedFile, fileIconSmall.PostedFile))
                 return;
 
             Product prod = null;
@@ -131,6 +131,7 @@ namespace sunlight
             prod.Desc2 = txtDesc2.Text.Trim();
 
 
+            String oldIconBig = prod.IconBig, oldIconSmall = prod.IconSmall;
             if (fileIconBig.PostedFile.ContentLength > 0)
             {
                 String ext = Guid.NewGuid().ToString() + Path.GetExtension(fileIconBig.PostedFile.FileName);
@@ -177,7 +178,7 @@ namespace sunlight
                 }
             }
             
-            if (chkDelIconBig.Checked && update_mode)
+            if (chkDelIconBig.Checked && update_mode && prod.IconBig == oldIconBig)
             {
                 try
                 {
@@ -190,7 +191,7 @@ namespace sunlight
             }
 
 
-            if (chkDelIconSmall.Checked && update_mode)
+            if (chkDelIconSmall.Checked && update_mode && prod.IconSmall == oldIconSmall)
             {
                 try
                 {
@@ -249,9 +250,10 @@ namespace sunlight
 
             Cache.Remove("cats");
 
-            if (Request.QueryString["returnurl"] != null)
+            Uri returnUrl;
+            if (Request.QueryString["returnurl"] != null && Uri.TryCreate(Request.Url, Request.QueryString["returnurl"], out returnUrl) && returnUrl.Authority == Request.Url.Authority)
             {
-                Response.Redirect(Request.QueryString["returnurl"]);
+                Response.Redirect(returnUrl.AbsoluteUri);
             } else
             {
                 Response.Redirect("~/productlist.aspx");

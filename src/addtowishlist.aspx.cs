@@ -44,15 +44,15 @@ namespace sunlight
                 if (Request.QueryString["description"] != null)
                     p.Description = Request.QueryString["description"];
                 
-                try
-                {
-                    if (Request.QueryString["price"] != null)
-                        p.Price = Convert.ToDouble(Request.QueryString["price"]);
-                    if (Request.QueryString["specialprice"] != null)
-                        p.SpecialPrice = Convert.ToDouble(Request.QueryString["specialprice"]);
-                    if (Request.QueryString["quantity"] != null)
-                        p.Quantity = Convert.ToDouble(Request.QueryString["quantity"]);
-                } catch { }
+                // Each number is read on its own, so one that does not parse leaves only its own
+                // field unchanged.
+                double d;
+                if (double.TryParse(Request.QueryString["price"], out d))
+                    p.Price = d;
+                if (double.TryParse(Request.QueryString["specialprice"], out d))
+                    p.SpecialPrice = d;
+                if (double.TryParse(Request.QueryString["quantity"], out d))
+                    p.Quantity = d;
     
             }
 

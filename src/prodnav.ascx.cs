@@ -48,11 +48,8 @@ namespace sunlight
                 }
             }
 
-            List<Category> tmp = null;
-            if (Cache["cats"] != null)
-            {
-                tmp = (List<Category>)Cache["cats"];
-            } else
+            List<Category> tmp = (List<Category>)Cache["cats"];
+            if (tmp == null)
             {
                 tmp = DA.GetCategoryTree();
                 Cache["cats"] = tmp;

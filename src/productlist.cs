@@ -103,8 +103,10 @@ namespace sunlight
 
         protected void btnGo_Click(object sender, EventArgs e)
         {
-            // Filters go into the query string so paging links and reloads keep them.
-            Response.Redirect("~/productlist.aspx?catid=" + ddlCats.SelectedValue + "&kw=" + Server.UrlEncode(txtName.Text.Trim()) + "&p=" + pageIndex);
+            // Filters go into the query string so paging links and reloads keep them. The page is
+            // kept only while the filters are the same; a new search starts at the first page.
+            bool sameSearch = ddlCats.SelectedValue == categoryId.ToString() && txtName.Text.Trim() == keyword;
+            Response.Redirect("~/productlist.aspx?catid=" + ddlCats.SelectedValue + "&kw=" + Server.UrlEncode(txtName.Text.Trim()) + "&p=" + (sameSearch ? pageIndex : 0));
         }
 
         private void ShowPager(int totalProduct)

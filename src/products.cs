@@ -69,14 +69,11 @@ namespace sunlight
             {
                 productlist = DA.GetProducts(categoryId, string.Empty, out total, pageIndex, pageSize, sortByPopularity, sortByPrice);
 
-                List<Category> cats = null;
                 // The category tree is shared in the application cache under "cats"; admin delete
-                // and move clear it so it is rebuilt here.
-                if (Cache["cats"] != null)
-                {
-                    cats = (List<Category>)Cache["cats"];
-                }
-                else
+                // and move clear it so it is rebuilt here. It is read once, as a clear may come
+                // between two reads.
+                List<Category> cats = (List<Category>)Cache["cats"];
+                if (cats == null)
                 {
                     cats = DA.GetCategoryTree();
                     Cache["cats"] = cats;

@@ -118,6 +118,37 @@ public class CatalogueAdminTests
     }
 
     [Fact]
+    public async Task SavedProductGoesBackOnlyToAPageOfThisSite()
+    {
+        var admin = await Browser.Admin();
+        int cat = await AddCategory(admin, Unique("back"));
+        string name = Unique("return");
+        int id = await AddProduct(admin, name, cat);
+        var fields = new[] { ("txtName", name), ("txtPrice", "1"), ("ddlCats", cat.ToString()) };
+        var edit = Regex.Match(await admin.Get("productdetails.aspx?prodid=" + id), "href=\"(addeditproduct\\.aspx[^\"]+)\"").Groups[1].Value;
+        await admin.Post(System.Net.WebUtility.HtmlDecode(edit), "btnSubmit", fields);
+        Assert.Equal("productdetails.aspx?prodid=" + id, admin.Url);
+        await admin.Post("addeditproduct.aspx?id=" + id + "&returnurl=" + Uri.EscapeDataString("http://localhost:1/"), "btnSubmit", fields);
+        Assert.Equal("productlist.aspx", admin.Url);
+    }
+
+    [Fact]
+    public async Task UploadsTheServerWouldRunAreRefused()
+    {
+        var admin = await Browser.Admin();
+        string name = Unique("script");
+        var text = System.Text.Encoding.ASCII.GetBytes("plain text");
+        var html = await admin.Post("addeditcategory.aspx", "btnSubmit", new[] { ("txtName", name), ("txtSeq", "1"), ("ddlParent", "0") }, ("fileIcon", "icon.aspx", text));
+        Assert.Contains("alert('This type of file cannot be uploaded.')", html);
+        Assert.DoesNotContain(name, await admin.Get("categorylist.aspx"));
+
+        int cat = await AddCategory(admin, Unique("specs"));
+        html = await admin.Post("addeditproduct.aspx", "btnSubmit", new[] { ("txtName", name), ("txtPrice", "1"), ("ddlCats", cat.ToString()) }, ("fileSpecs2", "specs.ashx", text));
+        Assert.Contains("alert('This type of file cannot be uploaded.')", html);
+        Assert.Empty(ProductIds(await admin.Get("productlist.aspx?catid=" + cat)));
+    }
+
+    [Fact]
     public async Task ProductListFiltersMovesAndDeletes()
     {
         var admin = await Browser.Admin();

@@ -79,6 +79,16 @@ public class MessagesAndBackupsTests
             Assert.Equal(seen + 10 * (round - 1), await Views());   // the tenth view
             Assert.Equal(seen + 10 * round, await Views());
         }
+
+        // views from requests at the same time are neither lost nor written twice
+        await Task.WhenAll(Enumerable.Range(0, 14).Select(async _ =>
+        {
+            var visitor = new Browser();
+            for (int i = 0; i < 7; i++)
+                await visitor.Get("aboutus.aspx");
+        }));
+        Assert.Equal(seen + 110, await Views());
+        Assert.Equal(seen + 120, await Views());
     }
 
     [Fact]

@@ -38,8 +38,14 @@ namespace sunlight.dataaccess
             cm.Parameters.Add(new SqlParameter("@d", d));
             cm.Parameters.Add(new SqlParameter("@viewcount", viewCount));
             cn.Open();
-            cm.ExecuteNonQuery();
-            cn.Close();
+            try
+            {
+                cm.ExecuteNonQuery();
+            }
+            finally
+            {
+                cn.Close();
+            }
         }
 
         public static List<string> PicsInUse()

@@ -26,20 +26,30 @@ namespace sunlight.util
             // Only Page handlers are counted, so requests for other handlers are not counted.
             if (_app.Context.CurrentHandler is Page)
             {
-                if (_app.Application["viewcount"] == null)
+                // The count is read, raised and written under the application lock, so views from
+                // requests on other threads are neither lost nor written twice.
+                _app.Application.Lock();
+                try
                 {
-                    _app.Application["viewcount"] = 0;
-                }
-                int intViewCount = Convert.ToInt32(_app.Application["viewcount"]);
-                intViewCount++;
-                _app.Application["viewcount"] = intViewCount;
+                    if (_app.Application["viewcount"] == null)
+                    {
+                        _app.Application["viewcount"] = 0;
+                    }
+                    int intViewCount = Convert.ToInt32(_app.Application["viewcount"]);
+                    intViewCount++;
+                    _app.Application["viewcount"] = intViewCount;
 
-                // Every 10th view writes 10 and resets the counter; up to 9 pending views are held
-                // in memory until then.
-                if (intViewCount % 10 == 0)
+                    // Every 10th view writes 10 and resets the counter; up to 9 pending views are held
+                    // in memory until then.
+                    if (intViewCount % 10 == 0)
+                    {
+                        DA.AddStat(new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1, 0, 0, 0), intViewCount);
+                        _app.Application["viewcount"] = 0;
+                    }
+                }
+                finally
                 {
-                    DA.AddStat(new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1, 0, 0, 0), intViewCount);
-                    _app.Application["viewcount"] = 0;
+                    _app.Application.UnLock();
                 }
             }
         } 
