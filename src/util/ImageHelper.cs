@@ -37,7 +37,7 @@ namespace sunlight.util
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighSpeed;
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
-                g.FillRectangle(Brushes.White, 0, 0, 150, 150);
+                g.FillRectangle(Brushes.White, 0, 0, thumbsize, thumbsize);
                 g.DrawImage(im, (thumbsize - newwidth) / 2, (thumbsize - newheight) / 2, newwidth, newheight);
             }
 
