@@ -32,32 +32,32 @@ namespace sunlight
 
         protected void rptProd_ItemDataBound(object sender, RepeaterItemEventArgs e)
         {
-            Literal ltr1 = e.Item.FindControl("ltrPrice") as Literal;
-            if (ltr1 != null)
+            Literal ltrPrice = e.Item.FindControl("ltrPrice") as Literal;
+            if (ltrPrice != null)
             {
                 Product p = e.Item.DataItem as Product;
                 if (p.Price > 0)
                 {
                     if (p.SpecialPrice < p.Price && p.SpecialPrice > 0)
                     {
-                        ltr1.Text = "<strike>$" + p.Price.ToString("###0.00") + "</strike>&nbsp;<span style=\"color: red;\">$" + p.SpecialPrice.ToString("###0.00") + "</span>";
+                        ltrPrice.Text = "<strike>$" + p.Price.ToString("###0.00") + "</strike>&nbsp;<span style=\"color: red;\">$" + p.SpecialPrice.ToString("###0.00") + "</span>";
                     }
                     else
                     {
-                        ltr1.Text = "$" + p.Price.ToString("###0.00");
+                        ltrPrice.Text = "$" + p.Price.ToString("###0.00");
                     }
                 } else {
-                    ltr1.Text = "Contact for pricing";
+                    ltrPrice.Text = "Contact for pricing";
                 }
                 
             }
 
             if (e.Item.ItemIndex % 3 == 2)
             {
-                Literal ltr2 = e.Item.FindControl("ltrNL") as Literal;
-                if (ltr2 != null)
+                Literal ltrNL = e.Item.FindControl("ltrNL") as Literal;
+                if (ltrNL != null)
                 {
-                    ltr2.Text = "</tr><tr>";
+                    ltrNL.Text = "</tr><tr>";
                 }
             }
         }
