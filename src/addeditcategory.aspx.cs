@@ -86,9 +86,9 @@ namespace sunlight
 
             if (fileIcon.PostedFile.ContentLength > 0)
             {
-                String ext = Guid.NewGuid().ToString() + Path.GetExtension(fileIcon.PostedFile.FileName);
-                fileIcon.PostedFile.SaveAs(Server.MapPath("~/productpic/" + ext));
-                category.Icon = ext;
+                String fileName = Guid.NewGuid().ToString() + Path.GetExtension(fileIcon.PostedFile.FileName);
+                fileIcon.PostedFile.SaveAs(Server.MapPath("~/productpic/" + fileName));
+                category.Icon = fileName;
             } else
             {
                 if (!update_mode)   // do not save icon if update mode.

@@ -93,9 +93,9 @@ namespace sunlight
 
             if (fileSpecs1.PostedFile.ContentLength > 0)
             {
-                String ext = Guid.NewGuid().ToString() + Path.GetExtension(fileSpecs1.PostedFile.FileName);
-                fileSpecs1.PostedFile.SaveAs(Server.MapPath("~/productpic/" + ext));
-                prod.Specs1 = ext;
+                String fileName = Guid.NewGuid().ToString() + Path.GetExtension(fileSpecs1.PostedFile.FileName);
+                fileSpecs1.PostedFile.SaveAs(Server.MapPath("~/productpic/" + fileName));
+                prod.Specs1 = fileName;
             } else
             {
                 if (!update_mode) {
@@ -111,9 +111,9 @@ namespace sunlight
 
             if (fileSpecs2.PostedFile.ContentLength > 0)
             {
-                String ext = Guid.NewGuid().ToString() + Path.GetExtension(fileSpecs2.PostedFile.FileName);
-                fileSpecs2.PostedFile.SaveAs(Server.MapPath("~/productpic/" + ext));
-                prod.Specs2 = ext;
+                String fileName = Guid.NewGuid().ToString() + Path.GetExtension(fileSpecs2.PostedFile.FileName);
+                fileSpecs2.PostedFile.SaveAs(Server.MapPath("~/productpic/" + fileName));
+                prod.Specs2 = fileName;
             }
             else
             {
@@ -134,18 +134,18 @@ namespace sunlight
             String oldIconBig = prod.IconBig, oldIconSmall = prod.IconSmall;
             if (fileIconBig.PostedFile.ContentLength > 0)
             {
-                String ext = Guid.NewGuid().ToString() + Path.GetExtension(fileIconBig.PostedFile.FileName);
-                fileIconBig.PostedFile.SaveAs(Server.MapPath("~/productpic/" + ext));
-                prod.IconBig = ext;
+                String fileName = Guid.NewGuid().ToString() + Path.GetExtension(fileIconBig.PostedFile.FileName);
+                fileIconBig.PostedFile.SaveAs(Server.MapPath("~/productpic/" + fileName));
+                prod.IconBig = fileName;
 
                 if (chkAutoThumbnail.Checked)
                 {
                     // auto create thumb
                     try
                     {
-                        System.Drawing.Image image = System.Drawing.Image.FromFile(Server.MapPath("~/productpic/" + ext));
+                        System.Drawing.Image image = System.Drawing.Image.FromFile(Server.MapPath("~/productpic/" + fileName));
                         Bitmap thumb = ImageHelper.GetThumbnail(image);
-                        String thumbPath = "s_" + ext + ".png";
+                        String thumbPath = "s_" + fileName + ".png";
                         thumb.Save(Server.MapPath("~/productpic/" + thumbPath), System.Drawing.Imaging.ImageFormat.Png);
                         prod.IconSmall = thumbPath;
                         thumb.Dispose();
@@ -165,9 +165,9 @@ namespace sunlight
 
             if (fileIconSmall.PostedFile.ContentLength > 0 && !chkAutoThumbnail.Checked)
             {
-                String ext = Guid.NewGuid().ToString() + Path.GetExtension(fileIconSmall.PostedFile.FileName);
-                fileIconSmall.PostedFile.SaveAs(Server.MapPath("~/productpic/" + ext));
-                prod.IconSmall = ext;
+                String fileName = Guid.NewGuid().ToString() + Path.GetExtension(fileIconSmall.PostedFile.FileName);
+                fileIconSmall.PostedFile.SaveAs(Server.MapPath("~/productpic/" + fileName));
+                prod.IconSmall = fileName;
 
             }
             else
