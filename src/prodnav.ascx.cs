@@ -48,16 +48,16 @@ namespace sunlight
                 }
             }
 
-            List<Category> tmp = (List<Category>)Cache["cats"];
-            if (tmp == null)
+            List<Category> cats = (List<Category>)Cache["cats"];
+            if (cats == null)
             {
-                tmp = DA.GetCategoryTree();
-                Cache["cats"] = tmp;
+                cats = DA.GetCategoryTree();
+                Cache["cats"] = cats;
             }
 
             categories = new List<Category>();
 
-            foreach (Category cat in tmp)
+            foreach (Category cat in cats)
             {
                 if (cat.ParentId == 0 || cat.ParentId == categoryId)
                 {
