@@ -19,8 +19,8 @@ namespace sunlight
         {
             // With no wishlist in session the page renders without rows or a date.
             if (Session["wishlist"] == null) return;
-            List<Product> cl = (List<Product>)Session["wishlist"];
-            rptProduct.DataSource = cl;
+            List<Product> wl = (List<Product>)Session["wishlist"];
+            rptProduct.DataSource = wl;
             rptProduct.DataBind();
             ltrDate.Text = DateTime.Now.ToString("dddd, dd MMM yyyy");
         }
