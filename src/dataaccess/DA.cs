@@ -314,9 +314,9 @@ namespace sunlight.dataaccess
             cm.Parameters.Add(new SqlParameter("@desc2", p.Desc2));
             cm.Parameters.Add(new SqlParameter("@specialprice", p.SpecialPrice));
             cn.Open();
-            int a = Convert.ToInt32(cm.ExecuteScalar());
+            int id = Convert.ToInt32(cm.ExecuteScalar());
             cn.Close();
-            return a;
+            return id;
         }
 
         public static Product GetProduct(int productId)
@@ -536,9 +536,9 @@ namespace sunlight.dataaccess
                 cm.Parameters.Add(new SqlParameter("@parentid", c.ParentId));
             }
             cn.Open();
-            int a = Convert.ToInt32(cm.ExecuteScalar());
+            int id = Convert.ToInt32(cm.ExecuteScalar());
             cn.Close();
-            return a;
+            return id;
         }
 
         public static Category GetCategory(int categoryId)
