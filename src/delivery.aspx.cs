@@ -15,9 +15,5 @@ namespace sunlight
         protected void Page_Load(object sender, EventArgs e)
         {
         }
-
-        public delivery()
-        {
-        }
     }
 }
